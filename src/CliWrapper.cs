@@ -94,9 +94,8 @@ namespace Intel.GALDETRO.Wrappers.Cli
 
 		public byte[] MemoryRead(ulong address, uint count, uint size)
 		{
-			// Buffer length is count * size bytes, e.g. 4 items of 8 bytes gives 32; uint
-			// multiplication can wrap silently, giving a short buffer.
-			byte[] buffer = new byte[count * size];
+			// Buffer length is count * size bytes, e.g. 4 items of 8 bytes gives 32.
+			byte[] buffer = new byte[(ulong)count * size];
 			// The native status result is discarded, so a failed read returns the zero-filled
 			// buffer indistinguishable from real zeros.
 			MemRead(address, count, size, buffer, 100);
