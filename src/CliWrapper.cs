@@ -76,9 +76,11 @@ namespace Intel.GALDETRO.Wrappers.Cli
 		{
 			try
 			{
-				// The native return value is ignored; address and size are updated only as the
+				// Address and size are updated only as the
 				// library writes them.
-				PlatformConfigInfo(ref address, ref size, timeOutMilliSec);
+				int status = PlatformConfigInfo(ref address, ref size, timeOutMilliSec);
+				if (status != 0)
+					throw new ExternalException("PlatformConfigInfo failed", status);
 			}
 			catch (Exception e) { throw e; }
 		}
@@ -87,26 +89,33 @@ namespace Intel.GALDETRO.Wrappers.Cli
 		{
 			try
 			{
-				GeneratePlatformConfig(generateSuppressedKnobs, ref address, ref size ,timeOutMilliSec);
+				int status = GeneratePlatformConfig(generateSuppressedKnobs, ref address, ref size ,timeOutMilliSec);
+				if (status != 0)
+					throw new ExternalException("GeneratePlatformConfig failed", status);
 			}
 			catch (Exception e) { throw e; }
 		}
 
 		public byte[] MemoryRead(ulong address, uint count, uint size)
 		{
-			// Buffer length is count * size bytes, e.g. 4 items of 8 bytes gives 32.
+			// Buffer length is count * size bytes, e.g. 4 items of 8 bytes gives 32; uint
+			// multiplication could wrap, hence the ulong.
 			byte[] buffer = new byte[(ulong)count * size];
-			// The native status result is discarded, so a failed read returns the zero-filled
+			// Throws on failure rather than return a zero-filled
 			// buffer indistinguishable from real zeros.
-			MemRead(address, count, size, buffer, 100);
+			int status = MemRead(address, count, size, buffer, 100);
+			if (status != 0)
+				throw new ExternalException("MemRead failed", status);
 			return buffer;
 		}
 
 		public void MemoryWrite(ulong address, byte[] buffer, uint count, uint size)
 		{
-			// Status is discarded here too; callers cannot detect a failed write, and the timeout
+			// Throws on failure; the timeout
 			// is fixed at 100.
-			MemWrite(address, count, size, buffer, 100);
+			int status = MemWrite(address, count, size, buffer, 100);
+			if (status != 0)
+				throw new ExternalException("MemWrite failed", status);
 		}
 	}
 }

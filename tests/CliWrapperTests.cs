@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.InteropServices;
 using System.Text;
 using Intel.GALDETRO.Wrappers.Cli;
 using Xunit;
@@ -6,8 +7,8 @@ using Xunit;
 public class CliWrapperTests : IDisposable
 {
 	CliWrapper cli = new CliWrapper();
-	ulong address = 7;
-	int size = 7;
+	ulong address;
+	int size;
 
 	string Text() => Encoding.ASCII.GetString(cli.MemoryRead(address, (uint)size, 1));
 
@@ -46,8 +47,7 @@ public class CliWrapperTests : IDisposable
 	[Fact]
 	public void PlatformConfigInfo()
 	{
-		cli.GetPlatformConfigInfo(ref address, ref size, 100);
-		Assert.Equal((7UL, 7), (address, size));
+		Assert.Throws<ExternalException>(() => cli.GetPlatformConfigInfo(ref address, ref size, 100));
 		cli.Init();
 		cli.GetPlatformConfigInfo(ref address, ref size, 100);
 		Assert.Contains("=", Text());
@@ -65,7 +65,8 @@ public class CliWrapperTests : IDisposable
 		cli.Init();
 		cli.MemoryWrite(0x200, items, 2, 4);
 		Assert.Equal(items, cli.MemoryRead(0x200, 2, 4));
-		Assert.Equal(new byte[8], cli.MemoryRead(0xFFFC, 2, 4));
+		Assert.Throws<ExternalException>(() => cli.MemoryRead(0xFFFC, 2, 4));
+		Assert.Throws<ExternalException>(() => cli.MemoryWrite(0xFFFC, items, 2, 4));
 		Assert.Throws<OverflowException>(() => cli.MemoryRead(0, 0x80000001, 2));
 	}
 }
